@@ -4,10 +4,8 @@ using System.Data;
 using System.Security.Cryptography;
 using System.IO;
 using System.Net;
-using CrystalDecisions.Shared;
 using Npgsql;
 using System.Net.Sockets;
-using CrystalDecisions;
 using System.Text;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -228,7 +226,7 @@ namespace MELVEVIO
                     }
                     catch (NpgsqlException ex)
                     {
-                        if (ex.BaseMessage.ToString().Contains("Failed to establish a connection to"))
+                        if (ex.Message.ToString().Contains("Failed to establish a connection to"))
                         {
                             throw new Exception("Ocorreu um erro de conexão!\n\nComo resolver?\n\n-Tente Novamente!\n-Verifique se o cabo de rede está conectado.\n-Verifique com seu técnico responsável se a rede de sua empresa está normal.\n-Verifique se a Internet está funcionando normalmente com seu provedor.");
 
