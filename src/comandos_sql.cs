@@ -94,6 +94,10 @@ namespace MELVEVIO
                             URLUtilizar = URLSecundario + ":" + PortaSecundaria.ToString();
                             Form1.form1.ConexaoUtilizar = 2;
                         }
+                        else
+                        {
+                            throw new SocketException();
+                        }
                     }
                     catch (SocketException exx)
                     { MessageBox.Show("Servidor fora do ar!\nServidor1:" + ex.Message + "\nServidor2:" + exx.Message, "Atenção!", MessageBoxButtons.OK, MessageBoxIcon.Error); }
@@ -123,6 +127,7 @@ namespace MELVEVIO
                     bool online = result.AsyncWaitHandle.WaitOne(1000, true);
                     if (online)
                     {
+                        socket.EndConnect(result);
                         conecta.Url = "http://servidor3.example:2020/conecta_prosolnet.asmx";
                     }
                     else
@@ -138,6 +143,7 @@ namespace MELVEVIO
                         porta = 2020;
                         // Find host by name
                         ip = Dns.GetHostAddresses(strHostName)[0];
+                        socket.Close();
                         socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
 
                         IAsyncResult result1 = socket.BeginConnect(ip, porta, null, null);
@@ -146,6 +152,7 @@ namespace MELVEVIO
                         bool online1 = result1.AsyncWaitHandle.WaitOne(1000, true);
                         if (online1)
                         {
+                            socket.EndConnect(result1);
                             conecta.Url = "http://servidor4.example:2020/conecta_prosolnet.asmx";
                         }
                     }
@@ -174,12 +181,13 @@ namespace MELVEVIO
                 if (banco_local)
                 {
                     string[] connectionapp = connectionString.Split(';');
+                    this.connectionString = "";
                     foreach (string con in connectionapp)
                     {
                         if (!String.IsNullOrEmpty(con))
                         {
                             if (con.Contains("database="))
-                                this.connectionString = "DATABASE=" + con.Substring(9);
+                                this.connectionString += ";DATABASE=" + con.Substring(9);
                             if (con.Contains("server="))
                                 this.connectionString = this.connectionString + ";SERVER=" + con.Substring(7);
                             if (con.Contains("port="))
@@ -260,7 +268,8 @@ namespace MELVEVIO
                     conecta.Timeout = 9000000;
                     DataSet ret = new DataSet("ds");
 
-                    ret.Merge(BytesToDataSet(conecta.banco_select(str_)));
+                    DataSet lido = BytesToDataSet(conecta.banco_select(str_));
+                    if (lido == null) ret = null; else ret.Merge(lido);
                     if (ret == null)
                     {
                         ret = new DataSet();
@@ -333,7 +342,8 @@ namespace MELVEVIO
                     conecta.Timeout = 9000000;
                     DataSet ret = new DataSet("ds");
 
-                    ret.Merge(BytesToDataSet(conecta.banco_select_multiplo(str_.ToArray())));
+                    DataSet lido = BytesToDataSet(conecta.banco_select_multiplo(str_.ToArray()));
+                    if (lido == null) ret = null; else ret.Merge(lido);
                     if (ret == null)
                     {
                         ret = new DataSet();
@@ -597,7 +607,7 @@ namespace MELVEVIO
                 }
                 else
                 {
-                    return 0;
+                    throw new Exception("ERRO BANCO DE DADOS: " + httpRequest1.Result.Content.ReadAsStringAsync().Result);
                 }
             }
         }
@@ -629,7 +639,7 @@ namespace MELVEVIO
                 }
                 else
                 {
-                    return 0;
+                    throw new Exception("ERRO BANCO DE DADOS: " + httpRequest1.Result.Content.ReadAsStringAsync().Result);
                 }
             }
         }
@@ -660,7 +670,7 @@ namespace MELVEVIO
                 }
                 else
                 {
-                    return 0;
+                    throw new Exception("ERRO BANCO DE DADOS: " + httpRequest1.Result.Content.ReadAsStringAsync().Result);
                 }
             }
         }

@@ -83,11 +83,13 @@ namespace MELVEVIO.Tests
         }
 
         [Fact]
-        public void ErroDeSql_DevolveNullEZero()
+        public void ErroDeSql_DevolveNullOuLancaOErro()
         {
             comandos_sql sql = new comandos_sql();
             Assert.Null(sql.RetornaDataSet("select * from tabela_que_nao_existe"));
-            Assert.Equal(0L, sql.RetornaUpdate("update produto set coluna_que_nao_existe = 1"));
+            Assert.Contains("coluna_que_nao_existe", Assert.Throws<System.Exception>(() => sql.RetornaUpdate("update produto set coluna_que_nao_existe = 1")).Message);
+            Assert.Throws<System.Exception>(() => sql.RetornaUpdate(new List<string> { "delete from produto where id = 1", "update produto set coluna_que_nao_existe = 1" }));
+            Assert.Throws<System.Exception>(() => sql.RetornaScalar("select count(coluna_que_nao_existe) from produto"));
         }
     }
 
