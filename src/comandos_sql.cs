@@ -269,8 +269,8 @@ namespace MELVEVIO
                     DataSet ret = new DataSet("ds");
 
                     DataSet lido = BytesToDataSet(conecta.banco_select(str_));
-                    if (lido == null) ret = null; else ret.Merge(lido);
-                    if (ret == null)
+                    if (lido != null) ret.Merge(lido);
+                    if (lido == null)
                     {
                         ret = new DataSet();
                         DataTable dt = ret.Tables.Add();
@@ -343,8 +343,8 @@ namespace MELVEVIO
                     DataSet ret = new DataSet("ds");
 
                     DataSet lido = BytesToDataSet(conecta.banco_select_multiplo(str_.ToArray()));
-                    if (lido == null) ret = null; else ret.Merge(lido);
-                    if (ret == null)
+                    if (lido != null) ret.Merge(lido);
+                    if (lido == null)
                     {
                         ret = new DataSet();
                         DataTable dt = ret.Tables.Add();
