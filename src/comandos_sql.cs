@@ -516,7 +516,7 @@ namespace MELVEVIO
             {
                 httpClient1.DefaultRequestHeaders.Add("ApiKey", "API_KEY");
                 string command = System.Web.HttpUtility.UrlEncode(str_, Encoding.UTF8);
-                byte[] aBytes = System.Text.Encoding.UTF8.GetBytes(command);
+                byte[] aBytes = Encoding.UTF8.GetBytes(command);
                 string svcEncoded = Convert.ToBase64String(aBytes);
 
                 var httpContent = new StringContent(svcEncoded, Encoding.UTF8, "plain/text");
@@ -529,7 +529,7 @@ namespace MELVEVIO
                     string teste = httpRequest1.Result.Content.ReadAsStringAsync().Result;
 
                     teste = teste.Replace('"', ' ').Trim();
-                    byte[] data = System.Convert.FromBase64String(teste);
+                    byte[] data = Convert.FromBase64String(teste);
                     DataSet ret = BytesToDataSet(data);
 
                     ret.AcceptChanges();
@@ -554,7 +554,7 @@ namespace MELVEVIO
             {
 
                 string command = System.Web.HttpUtility.UrlEncode(string.Join(";", str_), Encoding.UTF8) ;
-                byte[] aBytes = System.Text.Encoding.UTF8.GetBytes(command);
+                byte[] aBytes = Encoding.UTF8.GetBytes(command);
                 string svcEncoded = Convert.ToBase64String(aBytes);
                 httpClient1.DefaultRequestHeaders.Add("ApiKey", "API_KEY");
 
@@ -568,7 +568,7 @@ namespace MELVEVIO
                     string teste = httpRequest1.Result.Content.ReadAsStringAsync().Result;
 
                     teste = teste.Replace('"', ' ').Trim();
-                    byte[] data = System.Convert.FromBase64String(teste);
+                    byte[] data = Convert.FromBase64String(teste);
                     DataSet ret = BytesToDataSet(data);
 
                     ret.AcceptChanges();
@@ -589,7 +589,7 @@ namespace MELVEVIO
             using (HttpClient httpClient1 = new HttpClient())
             {
                 string command = System.Web.HttpUtility.UrlEncode(str_, Encoding.UTF8);
-                byte[] aBytes = System.Text.Encoding.UTF8.GetBytes(command);
+                byte[] aBytes = Encoding.UTF8.GetBytes(command);
                 string svcEncoded = Convert.ToBase64String(aBytes);
 
                 httpClient1.DefaultRequestHeaders.Add("ApiKey", "API_KEY");
@@ -621,7 +621,7 @@ namespace MELVEVIO
             using (HttpClient httpClient1 = new HttpClient())
             {
                 string command = System.Web.HttpUtility.UrlEncode(string.Join(";", str_), Encoding.UTF8);
-                byte[] aBytes = System.Text.Encoding.UTF8.GetBytes(command);
+                byte[] aBytes = Encoding.UTF8.GetBytes(command);
                 string svcEncoded = Convert.ToBase64String(aBytes);
 
                 httpClient1.DefaultRequestHeaders.Add("ApiKey", "API_KEY");
@@ -652,7 +652,7 @@ namespace MELVEVIO
             using (HttpClient httpClient1 = new HttpClient())
             {
                 string command = System.Web.HttpUtility.UrlEncode(str_, Encoding.UTF8);
-                byte[] aBytes = System.Text.Encoding.UTF8.GetBytes(command);
+                byte[] aBytes = Encoding.UTF8.GetBytes(command);
                 string svcEncoded = Convert.ToBase64String(aBytes);
 
                 httpClient1.DefaultRequestHeaders.Add("ApiKey", "API_KEY");
