@@ -162,8 +162,7 @@ namespace MELVEVIO
                 finally
                 { socket.Close(); }
                 wsConectaWelnozo.SegurancaAutenticadaWelnozoNet aut = new wsConectaWelnozo.SegurancaAutenticadaWelnozoNet();
-                string s = "SENHA_WEBSERVICE";
-                aut.Senha = s.ToString();
+                aut.Senha = "SENHA_WEBSERVICE";
                 conecta.SegurancaAutenticadaWelnozoNetValue = aut;
                 conecta.Timeout = 20000;
                 System.Configuration.Configuration configFile = System.Configuration.ConfigurationManager.OpenExeConfiguration(System.Configuration.ConfigurationUserLevel.None);
@@ -395,8 +394,7 @@ namespace MELVEVIO
                 else
                 {
                     conecta.Timeout = 9000000;
-                    long result = conecta.banco_scalar(str_);
-                    return result;
+                    return conecta.banco_scalar(str_);
                 }
             }
         }
@@ -407,8 +405,6 @@ namespace MELVEVIO
             {
                 
                     con = new NpgsqlConnection(connectionString);
-                    long rowsaffec = 0;
-                    long totalrows = 0;
                     try
                     {
                         if (!(con.State == ConnectionState.Open))
@@ -419,10 +415,7 @@ namespace MELVEVIO
 
                     cmd.CommandText = str_;
                         cmd.CommandType = CommandType.Text;
-                        rowsaffec = Convert.ToInt64(cmd.ExecuteNonQuery());
-                        totalrows += rowsaffec;
-
-                        return totalrows;
+                        return cmd.ExecuteNonQuery();
                     }
                     catch (NpgsqlException ex)
                     {
@@ -448,8 +441,7 @@ namespace MELVEVIO
                 else
                 {
                     conecta.Timeout = 9000000;
-                    long result = conecta.banco_update(str_);
-                    return result;
+                    return conecta.banco_update(str_);
                 }
             }
         }
@@ -459,8 +451,6 @@ namespace MELVEVIO
             {
                 
                     con = new NpgsqlConnection(connectionString);
-                    long rowsaffec = 0;
-                    long totalrows = 0;
                     try
                     {
                         if (!(con.State == ConnectionState.Open))
@@ -471,10 +461,7 @@ namespace MELVEVIO
 
                         cmd.CommandText = string.Join(";",str_Consultas);
                         cmd.CommandType = CommandType.Text;
-                        rowsaffec = Convert.ToInt64(cmd.ExecuteNonQuery());
-                        totalrows += rowsaffec;
-
-                        return totalrows;
+                        return cmd.ExecuteNonQuery();
                     }
                     catch (NpgsqlException ex)
                     {
@@ -500,8 +487,7 @@ namespace MELVEVIO
                 else
                 {
                     conecta.Timeout = 9000000;
-                    long result = conecta.banco_update1(str_Consultas.ToArray());
-                    return result;
+                    return conecta.banco_update1(str_Consultas.ToArray());
                 }
             }
         }
