@@ -181,21 +181,21 @@ namespace MELVEVIO
                 {
                     string[] connectionapp = connectionString.Split(';');
                     this.connectionString = "";
-                    foreach (string con in connectionapp)
+                    foreach (string parametro in connectionapp)
                     {
-                        if (!String.IsNullOrEmpty(con))
+                        if (!String.IsNullOrEmpty(parametro))
                         {
-                            if (con.Contains("database="))
-                                this.connectionString += ";DATABASE=" + con.Substring(9);
-                            if (con.Contains("server="))
-                                this.connectionString = this.connectionString + ";SERVER=" + con.Substring(7);
-                            if (con.Contains("port="))
-                                this.connectionString = this.connectionString + ";PORT=" + con.Substring(5);
-                            if (con.Contains("uid="))
-                                this.connectionString = this.connectionString + ";UID=" + con.Substring(4);
-                            if (con.Contains("pwd="))
-                                this.connectionString = this.connectionString + ";PASSWORD=" + con.Substring(4);
-                            if (con.Contains("TrustServerCertificate="))
+                            if (parametro.Contains("database="))
+                                this.connectionString += ";DATABASE=" + parametro.Substring(9);
+                            if (parametro.Contains("server="))
+                                this.connectionString = this.connectionString + ";SERVER=" + parametro.Substring(7);
+                            if (parametro.Contains("port="))
+                                this.connectionString = this.connectionString + ";PORT=" + parametro.Substring(5);
+                            if (parametro.Contains("uid="))
+                                this.connectionString = this.connectionString + ";UID=" + parametro.Substring(4);
+                            if (parametro.Contains("pwd="))
+                                this.connectionString = this.connectionString + ";PASSWORD=" + parametro.Substring(4);
+                            if (parametro.Contains("TrustServerCertificate="))
                                 this.connectionString += ";TrustServerCertificate=true";
                         }
                     }
@@ -512,10 +512,10 @@ namespace MELVEVIO
                 if (httpRequest1.Result.StatusCode == HttpStatusCode.OK)
                 {
                    
-                    string teste = httpRequest1.Result.Content.ReadAsStringAsync().Result;
+                    string resposta = httpRequest1.Result.Content.ReadAsStringAsync().Result;
 
-                    teste = teste.Replace('"', ' ').Trim();
-                    byte[] data = Convert.FromBase64String(teste);
+                    resposta = resposta.Replace('"', ' ').Trim();
+                    byte[] data = Convert.FromBase64String(resposta);
                     DataSet ret = BytesToDataSet(data);
 
                     ret.AcceptChanges();
@@ -551,10 +551,10 @@ namespace MELVEVIO
                 if (httpRequest1.Result.StatusCode == HttpStatusCode.OK)
                 {
                     
-                    string teste = httpRequest1.Result.Content.ReadAsStringAsync().Result;
+                    string resposta = httpRequest1.Result.Content.ReadAsStringAsync().Result;
 
-                    teste = teste.Replace('"', ' ').Trim();
-                    byte[] data = Convert.FromBase64String(teste);
+                    resposta = resposta.Replace('"', ' ').Trim();
+                    byte[] data = Convert.FromBase64String(resposta);
                     DataSet ret = BytesToDataSet(data);
 
                     ret.AcceptChanges();
@@ -586,9 +586,9 @@ namespace MELVEVIO
 
                 if (httpRequest1.Result.StatusCode == HttpStatusCode.OK)
                 {
-                    var teste = httpRequest1.Result.Content.ReadAsStringAsync().Result;
+                    var resposta = httpRequest1.Result.Content.ReadAsStringAsync().Result;
 
-                    return Convert.ToInt64(teste);
+                    return Convert.ToInt64(resposta);
                   
                 }
                 else
@@ -618,9 +618,9 @@ namespace MELVEVIO
 
                 if (httpRequest1.Result.StatusCode == HttpStatusCode.OK)
                 {
-                    var teste = httpRequest1.Result.Content.ReadAsStringAsync().Result;
+                    var resposta = httpRequest1.Result.Content.ReadAsStringAsync().Result;
 
-                    return Convert.ToInt64(teste);
+                    return Convert.ToInt64(resposta);
 
                 }
                 else
@@ -649,9 +649,9 @@ namespace MELVEVIO
 
                 if (httpRequest1.Result.StatusCode == HttpStatusCode.OK)
                 {
-                    var teste = httpRequest1.Result.Content.ReadAsStringAsync().Result;
+                    var resposta = httpRequest1.Result.Content.ReadAsStringAsync().Result;
 
-                    return Convert.ToInt64(teste);
+                    return Convert.ToInt64(resposta);
                    
                 }
                 else
