@@ -269,7 +269,7 @@ namespace MELVEVIO
 
                     DataSet lido = BytesToDataSet(conecta.banco_select(str_));
                     if (lido != null) ret.Merge(lido);
-                    if (lido == null)
+                    else
                     {
                         ret = new DataSet();
                         DataTable dt = ret.Tables.Add();
@@ -343,7 +343,7 @@ namespace MELVEVIO
 
                     DataSet lido = BytesToDataSet(conecta.banco_select_multiplo(str_.ToArray()));
                     if (lido != null) ret.Merge(lido);
-                    if (lido == null)
+                    else
                     {
                         ret = new DataSet();
                         DataTable dt = ret.Tables.Add();
